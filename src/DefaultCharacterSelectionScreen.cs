@@ -453,9 +453,9 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
             currBattleThumbnailList[i].sprite = fight_Won_Img_Small_New; //sets all the fights which are won in the current section
         }
 
-        // Fight numbers here are currentBattle2 + 1. Fights 1–2 show the first boss and fights
-        // 21–40 the second. Fights 3–20 leave these panels unchanged.
-        if ((PlayerPrefs.GetInt("currentBattle2") + 1) <= 2)
+        // Fight numbers here are currentBattle2 + 1. Fights 1–20 show the first boss and fights
+        // 21–40 the second.
+        if ((PlayerPrefs.GetInt("currentBattle2") + 1) <= 20)
         {
             currentBossImage.sprite = Kappo_Image;
             bossSmallImage[0].transform.GetChild(0).GetComponent<Image>().sprite = bossSpritesSmall[0];
@@ -955,9 +955,9 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
                 bossSmallImage[buttonNo].transform.GetChild(0).GetComponent<Image>().sprite = bossSpritesSmall[buttonNo];
                 playerDetailBackground.GetComponent<Image>().sprite = playerDetailsBackgroundSprites[0];
 
-                // The left side compares currentBattle2 + 1 and the right side compares
-                // currentBattle2, so this tab is active for currentBattle2 from 20 to 40.
-                if ((PlayerPrefs.GetInt("currentBattle2") + 1) > 20 && (PlayerPrefs.GetInt("currentBattle2")) <= 40)
+                // Both sides compare the fight number, currentBattle2 + 1, so this tab is active
+                // for fights 21 to 40.
+                if ((PlayerPrefs.GetInt("currentBattle2") + 1) > 20 && (PlayerPrefs.GetInt("currentBattle2") + 1) <= 40)
                 {
                     kappo_Levels_Slot_New.SetActive(false);
                     terro_Levels_Slot_New.SetActive(true);

@@ -121,6 +121,11 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
         // they do not outlive the screen.
         Destroy(playerToDisplay.gameObject);
         Destroy(playerStandClone.gameObject);
+        // The coin store opened over this screen goes with it.
+        if (pause != null)
+        {
+            Destroy(pause.gameObject);
+        }
     }
 
     public void OnGamePaused(bool isPaused)
@@ -179,7 +184,7 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
 
         // Legacy characters use the Animation component. All others go through an Animator with an
         // override controller.
-        if (characterInfo.animationType == UFEAnimationType.Legacy)
+        if (characterInfo.animationType == AnimationType.Legacy)
         {
             Animation animation = playerToDisplay.GetComponent<Animation>();
             // Make sure the animation is set
@@ -770,10 +775,11 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
     public void Next_Weapon()
     {
         int weaponIndex = (int)scrollPanel.transform.localPosition.x;
+        scrollPanel.GetComponent<ScrollPanelManager>().MoveBy(1);
     }
 
     public void Previous_Weapon()
     {
-
+        scrollPanel.GetComponent<ScrollPanelManager>().MoveBy(-1);
     }
 }

@@ -1,0 +1,63 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the example program, as its start command does, in this process.</summary>
+public static class Game
+{
+    /// <summary>
+    /// Starts the program with these saved values ("key=value ...") and feeds it the commands;
+    /// before runs once the saved values are read. Returns what it printed after each command
+    /// ([0]: at the start).
+    /// </summary>
+    public static string[] Run(string prefs, Action before, params string[] commands)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, prefs.Replace(' ', '\n'));
+        EngineHost.Start(file);
+        typeof(GLOBALS).TypeInitializer.Invoke(null, null);
+        before?.Invoke();
+        TextWriter stdout = Console.Out;
+        TextReader stdin = Console.In;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        Console.SetIn(new StringReader(string.Join("\n", commands) + "\n"));
+        try
+        {
+            Program.Main(new[] { file });
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+            Console.SetIn(stdin);
+        }
+        return output.ToString().Split("\n> ");
+    }
+
+    public static string[] Run(string prefs, params string[] commands) { return Run(prefs, null, commands); }
+
+    /// <summary>Starts the program as its own process, as the README's start command does.</summary>
+    public static string RunProcess(string prefsFile, string commands)
+    {
+        var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+        start.ArgumentList.Add(typeof(Program).Assembly.Location);
+        start.ArgumentList.Add(prefsFile);
+        using Process process = Process.Start(start);
+        process.StandardInput.Write(commands);
+        process.StandardInput.Close();
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        return output;
+    }
+
+    /// <summary>The line that draws the named object, or null when it is not shown.</summary>
+    public static string Line(this string screen, string name)
+    {
+        return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l == name || l.StartsWith(name + ":"));
+    }
+}
