@@ -211,7 +211,7 @@ public static class Program
         {
             g.AddComponent<Image>();
             for (int i = 0; i < 8; i++)
-                Child(g, "detail" + i);
+                Child(g, "detail" + i).SetActive(i < 6); // The last two show on the default footer tab.
         }
         else if (name == "isWeaponPurchasedText")
         {

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +21,13 @@ public static class Game
         string file = Path.GetTempFileName();
         File.WriteAllText(file, prefs.Replace(' ', '\n'));
         EngineHost.Start(file);
-        typeof(GLOBALS).TypeInitializer.Invoke(null, null);
+        // GLOBALS as a new process starts it (its initializer runs once a process; RunProcess checks it).
+        foreach (FieldInfo f in typeof(GLOBALS).GetFields(BindingFlags.Public | BindingFlags.Static))
+            f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+        GLOBALS.totalFights = 40;
+        GLOBALS.totalCoins = PlayerPrefs.GetInt("totalCoins2", 100);
+        GLOBALS.currUnlockCharIndex = PlayerPrefs.GetInt("currUnlockCharIndex2");
+        GLOBALS.currSelectedWeaponIndex = PlayerPrefs.GetInt("currSelectedWeaponIndex2");
         before?.Invoke();
         TextWriter stdout = Console.Out;
         TextReader stdin = Console.In;
@@ -41,18 +48,20 @@ public static class Game
 
     public static string[] Run(string prefs, params string[] commands) { return Run(prefs, null, commands); }
 
-    /// <summary>Starts the program as its own process, as the README's start command does.</summary>
-    public static string RunProcess(string prefsFile, string commands)
+    /// <summary>The same, as its own process, as the README's start command runs it.</summary>
+    public static string[] RunProcess(string prefs, params string[] commands)
     {
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, prefs.Replace(' ', '\n'));
         var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
         start.ArgumentList.Add(typeof(Program).Assembly.Location);
-        start.ArgumentList.Add(prefsFile);
+        start.ArgumentList.Add(file);
         using Process process = Process.Start(start);
-        process.StandardInput.Write(commands);
+        process.StandardInput.Write(string.Join("\n", commands) + "\n");
         process.StandardInput.Close();
         string output = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
-        return output;
+        return output.Split("\n> ");
     }
 
     /// <summary>The line that draws the named object, or null when it is not shown.</summary>

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 public class StartTests
@@ -6,10 +5,10 @@ public class StartTests
     [Fact]
     public void TheStartCommandShowsTheMainMenu()
     {
-        string output = Game.RunProcess(Path.GetTempFileName(), "wait 1\n");
+        string[] screens = Game.RunProcess("", "wait 1");
 
-        Assert.Contains("> wait 1\nscreens: MainMenuScreen\n", output);
-        Assert.Contains("Main Camera: camera fov 60, at (0, 0, -45) rot (6.95, 0, 0)", output);
+        Assert.StartsWith("wait 1\nscreens: MainMenuScreen\n", screens[1]);
+        Assert.Equal("Main Camera: camera fov 60, at (0, 0, -45) rot (6.95, 0, 0)", screens[1].Line("Main Camera"));
     }
 
     [Fact]

@@ -62,7 +62,7 @@ namespace UnityEngine
 
         internal string Describe()
         {
-            return "animator " + (state ?? "") + (bools == null ? "" : " " + string.Join(" ", bools.Select(b => b.Key + "=" + b.Value)));
+            return string.Join(" ", new[] { "animator", state }.Concat((bools ?? new Dictionary<string, bool>()).Select(b => b.Key + "=" + b.Value)).Where(p => p != null));
         }
     }
 
