@@ -197,7 +197,7 @@ public static class Program
         GameObject g = Child(root, name);
         string lower = name.ToLowerInvariant();
         // Boxes, pop-ups, the swipe hint, the upgrade button and the third boss's small image start hidden.
-        if (lower.Contains("instructionbox") || lower.Contains("popup") || lower.StartsWith("gest") || name == "upgradePlayer_Btn" || name == "bossSmallImage2")
+        if (lower.Contains("instructionbox") || lower.Contains("popup") || lower.StartsWith("ges") || name == "upgradePlayer_Btn" || name == "bossSmallImage2")
             g.SetActive(false);
         if (name.StartsWith("characters"))
         {
