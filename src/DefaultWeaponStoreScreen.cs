@@ -121,11 +121,8 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
         // they do not outlive the screen.
         Destroy(playerToDisplay.gameObject);
         Destroy(playerStandClone.gameObject);
-        // The coin store opened over this screen goes with it.
         if (pause != null)
-        {
-            Destroy(pause.gameObject);
-        }
+            Destroy(pause.gameObject); // The coin store opened over this screen goes with it.
     }
 
     public void OnGamePaused(bool isPaused)
