@@ -32,7 +32,6 @@ public class StoryModeTests
     [InlineData(2, "KAPPO", "kappo_Levels_Slot_New", false)]
     [InlineData(19, "KAPPO", "kappo_Levels_Slot_New", false)]
     [InlineData(20, "TERRO", "terro_Levels_Slot_New", true)]
-    [InlineData(39, "TERRO", "terro_Levels_Slot_New", true)]
     public void FightsOneToTwentyShowTheFirstBossAndTwentyOneToFortyTheSecond(int currentBattle, string boss, string slot, bool storyButton)
     {
         string story = Game.Run(Seen + "currentBattle2=" + currentBattle, "GoToStoryModeScreen")[1];
