@@ -69,8 +69,14 @@ public static class Program
             bool engine = words[0].StartsWith("UFE.");
             string name = engine ? words[0].Substring(4) : words[0];
             // A click goes to the topmost screen that has the method: an overlay before the screen under it.
-            object target = engine ? null : Screens().Reverse().FirstOrDefault(s => Method(s.GetType(), name, args.Length, false) != null);
-            MethodInfo method = engine ? Method(typeof(UFE), name, args.Length, true) : target != null ? Method(target.GetType(), name, args.Length, false) : null;
+            object target = null;
+            MethodInfo method = engine ? Method(typeof(UFE), name, args.Length, true) : null;
+            foreach (UFEScreen screen in engine ? new UFEScreen[0] : Screens().Reverse())
+                if ((method = Method(screen.GetType(), name, args.Length, false)) != null)
+                {
+                    target = screen;
+                    break;
+                }
             if (method == null && words[0] == "Quit")
             {
                 Application.Quit(); // No screen has Quit: the program is closed.

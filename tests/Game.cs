@@ -18,8 +18,7 @@ public static class Game
     /// </summary>
     public static string[] Run(string prefs, Action before, params string[] commands)
     {
-        string file = Path.GetTempFileName();
-        File.WriteAllText(file, prefs.Replace(' ', '\n'));
+        string file = PrefsFile(prefs);
         EngineHost.Start(file);
         // GLOBALS as a new process starts it (its initializer runs once a process; RunProcess checks it).
         foreach (FieldInfo f in typeof(GLOBALS).GetFields(BindingFlags.Public | BindingFlags.Static))
@@ -51,8 +50,7 @@ public static class Game
     /// <summary>The same, as its own process, as the README's start command runs it.</summary>
     public static string[] RunProcess(string prefs, params string[] commands)
     {
-        string file = Path.GetTempFileName();
-        File.WriteAllText(file, prefs.Replace(' ', '\n'));
+        string file = PrefsFile(prefs);
         var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
         start.ArgumentList.Add(typeof(Program).Assembly.Location);
         start.ArgumentList.Add(file);
@@ -62,6 +60,13 @@ public static class Game
         string output = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
         return output.Split("\n> ");
+    }
+
+    static string PrefsFile(string prefs)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, prefs.Replace(' ', '\n'));
+        return file;
     }
 
     /// <summary>The line that draws the named object, or null when it is not shown.</summary>

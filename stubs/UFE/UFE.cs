@@ -34,12 +34,18 @@ public class UFE : MonoBehaviour
 
     void FixedUpdate()
     {
-        var due = delayedActions.Where(a => a.Value <= Time.fixedDeltaTime / 2).ToList();
-        var waiting = delayedActions.Except(due).Select(a => new KeyValuePair<Action, float>(a.Key, a.Value - Time.fixedDeltaTime)).ToList();
+        var due = new List<Action>();
+        var scheduled = delayedActions.ToList();
         delayedActions.Clear();
-        delayedActions.AddRange(waiting);
-        foreach (var action in due)
-            action.Key();
+        foreach (var action in scheduled)
+        {
+            if (action.Value <= Time.fixedDeltaTime / 2)
+                due.Add(action.Key);
+            else
+                delayedActions.Add(new KeyValuePair<Action, float>(action.Key, action.Value - Time.fixedDeltaTime));
+        }
+        foreach (Action action in due)
+            action();
         if (currentScreen != null)
             currentScreen.DoFixedUpdate();
     }

@@ -71,14 +71,15 @@ namespace UnityEngine
             for (int i = 0; i < children.Count; i++)
             {
                 GameObject first = children[i];
+                string stem = Stem(first.name), shown = Describe(first, onCanvas);
                 int last = i;
-                while (last + 1 < children.Count && Leaf(first) && Leaf(children[last + 1]) && Stem(children[last + 1].name) == Stem(first.name)
-                       && Stem(first.name) != first.name && Describe(children[last + 1], onCanvas) == Describe(first, onCanvas))
+                while (last + 1 < children.Count && Leaf(first) && stem != first.name && Leaf(children[last + 1])
+                       && Stem(children[last + 1].name) == stem && Describe(children[last + 1], onCanvas) == shown)
                     last++;
                 if (last == i)
                     Render(first, indent + "  ", onCanvas, text);
                 else
-                    text.AppendLine(indent + "  " + first.name + ".." + children[last].name.Substring(Stem(first.name).Length) + Describe(first, onCanvas));
+                    text.AppendLine(indent + "  " + first.name + ".." + children[last].name.Substring(stem.Length) + shown);
                 i = last;
             }
         }
