@@ -12,7 +12,7 @@ public class GetMoreCoinsScreen : UFEScreen {
 
 	void OnDisable () {
 		if(GLOBALS.isAdMobBannerShow){
-
+			SampleSceneController.instance.HideBanner();
 		}
 
 	}
@@ -26,6 +26,7 @@ public class GetMoreCoinsScreen : UFEScreen {
 	#region UI Buttons
 	
 	public virtual void GoToStoreScreen () {
+		UFE.StartWeaponStoreScreen();
 	}
 
 	public virtual void GoToMainMenuScreen () {

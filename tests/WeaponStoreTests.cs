@@ -113,7 +113,7 @@ public class WeaponStoreTests
     {
         string back = Game.Run(Visited, "UFE.StartWeaponStoreScreen", "Next_Weapon", "Update_Weapon_By_Coins", "BackToWeaponStoreScreen")[4];
 
-        Assert.Contains("screens: DefaultWeaponStoreScreen\n", back);
+        Assert.Contains("ad banner hidden\nscreens: DefaultWeaponStoreScreen\n", back);
         Assert.NotNull(back.Line("PlayerStand(Clone)"));
         Assert.NotNull(back.Line("Fighter1(Clone)"));
         Assert.Equal("totalCoinsText: \"0\"", back.Line("totalCoinsText"));
@@ -132,11 +132,22 @@ public class WeaponStoreTests
     }
 
     [Fact]
+    public void TheCoinScreensStoreButtonOpensTheWeaponStoreAnewAndHidesTheBanner()
+    {
+        string store = Game.Run(Visited + "totalCoins2=40", "UFE.StartWeaponStoreScreen", "Next_Weapon", "Update_Weapon_By_Coins", "GoToStoreScreen")[4];
+
+        Assert.Contains("ad banner hidden\nscreens: DefaultWeaponStoreScreen\n", store);
+        Assert.Equal("weaponName: \"Sword\"", store.Line("weaponName"));
+        Assert.NotNull(store.Line("PlayerStand(Clone)"));
+        Assert.NotNull(store.Line("Fighter0(Clone)"));
+    }
+
+    [Fact]
     public void TheCoinScreensMainMenuButtonOpensTheMainMenuAndTheCoinScreenGoesWithTheStore()
     {
         string menu = Game.Run(Visited, () => GLOBALS.isCallingFromMapScreen = true, "UFE.StartWeaponStoreScreen", "Next_Weapon", "Update_Weapon_By_Coins", "GoToMainMenuScreen")[4];
 
-        Assert.Contains("screens: MainMenuScreen\n", menu);
+        Assert.Contains("ad banner hidden\nscreens: MainMenuScreen\n", menu);
         Assert.DoesNotContain("GetMoreCoinsScreen", menu);
         Assert.False(GLOBALS.isCallingFromMapScreen);
     }
