@@ -63,6 +63,12 @@ public static class Program
             for (int i = 0; i < frames && !EngineHost.quitting; i++)
                 EngineHost.Step();
         }
+        else if (words[0] == "swipe" && words.Length == 2)
+        {
+            // The drag a scroll view makes: the weapon store's scroll panel moves along x.
+            ScrollPanelManager.instance.transform.localPosition += new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), 0f, 0f);
+            EngineHost.Step();
+        }
         else
         {
             string[] args = words.Skip(1).ToArray();

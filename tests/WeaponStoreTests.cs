@@ -57,6 +57,21 @@ public class WeaponStoreTests
     }
 
     [Fact]
+    public void ASwipeSnapsThePanelToTheNearestWeaponAndSelectsItOnlyWhenItChanges()
+    {
+        string axe = Game.Run(Visited, "UFE.StartWeaponStoreScreen", "swipe -400")[2];
+
+        Assert.Equal(-300f, ScrollPanelManager.instance.transform.localPosition.x);
+        Assert.Contains("Current Selected Weapon Index: 1", axe);
+        Assert.Equal("weaponName: \"Axe\"", axe.Line("weaponName"));
+
+        string still = Game.Run(Visited, "UFE.StartWeaponStoreScreen", "swipe -400", "swipe 100")[3];
+
+        Assert.DoesNotContain("Current Selected Weapon Index", still);
+        Assert.Equal("weaponName: \"Axe\"", still.Line("weaponName"));
+    }
+
+    [Fact]
     public void ThePanelStopsAtTheEnds()
     {
         string[] screens = Game.Run(Visited, "UFE.StartWeaponStoreScreen", "Previous_Weapon",
