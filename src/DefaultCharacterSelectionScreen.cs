@@ -206,29 +206,27 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
             storyModeObjects.SetActive(false);
             characterSelectionSlot_16_Players.SetActive(true);
 
-            // The stand is created only when the versus intro box is not already open. The mesh
-            // renderer stays off until a fighter is displayed.
-            if (instructionBox_BlackMagician.gameObject.activeSelf == false)
+            // The stand is created in both modes and stays hidden while the versus intro box is
+            // open. The mesh renderer stays off until a fighter is displayed.
+            if (UFE.gameMode == GameMode.TrainingRoom)
             {
-                if (UFE.gameMode == GameMode.TrainingRoom)
-                {
-                    playerStandClone = (GameObject)Instantiate(playerStand);
-                    playerStandClone.transform.parent = GameObject.Find("Managers").transform;
-                    playerStandClone.transform.position = new Vector3(-36f, -32.5f, 22.0f);
-                    playerStandClone.transform.rotation = Quaternion.Euler(20.2f, 0f, -4.5f);
-                    playerStandClone.GetComponent<MeshRenderer>().enabled = false;
-                }
-
-                if (UFE.gameMode == GameMode.VersusMode)
-                {
-                    playerStandClone = (GameObject)Instantiate(playerStand);
-                    playerStandClone.transform.parent = GameObject.Find("Managers").transform;
-                    playerStandClone.transform.position = new Vector3(-36f, -32.5f, 22.0f);
-                    playerStandClone.transform.rotation = Quaternion.Euler(20.2f, 0f, -4.5f);
-                    playerStandClone.GetComponent<MeshRenderer>().enabled = false;
-                }
+                playerStandClone = (GameObject)Instantiate(playerStand);
+                playerStandClone.transform.parent = GameObject.Find("Managers").transform;
+                playerStandClone.transform.position = new Vector3(-36f, -32.5f, 22.0f);
+                playerStandClone.transform.rotation = Quaternion.Euler(20.2f, 0f, -4.5f);
+                playerStandClone.GetComponent<MeshRenderer>().enabled = false;
             }
-            else
+
+            if (UFE.gameMode == GameMode.VersusMode)
+            {
+                playerStandClone = (GameObject)Instantiate(playerStand);
+                playerStandClone.transform.parent = GameObject.Find("Managers").transform;
+                playerStandClone.transform.position = new Vector3(-36f, -32.5f, 22.0f);
+                playerStandClone.transform.rotation = Quaternion.Euler(20.2f, 0f, -4.5f);
+                playerStandClone.GetComponent<MeshRenderer>().enabled = false;
+            }
+
+            if (instructionBox_BlackMagician.gameObject.activeSelf)
             {
                 playerStandClone.gameObject.SetActive(false);
             }
@@ -1461,7 +1459,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
 		}
 
 		if (!noCharacterSelected
-			|| currHoverIndex < 0)
+			&& currHoverIndex >= 0)
 		{
 			Vector3 direction = Vector3.zero;
 			if (horizontalAxisValue > 0)
@@ -1530,7 +1528,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
 			noCharacterSelected = UFE.config.player2Character != null;
 		}
 		if (!noCharacterSelected
-			|| currHoverIndex < 0)
+			&& currHoverIndex >= 0)
 		{
 			Vector3 direction = Vector3.zero;
 			// Only the frame an axis goes down counts, so holding the stick moves one step.

@@ -50,6 +50,15 @@ public class VersusAndTrainingTests
         Assert.StartsWith("Fighter0(Clone): HitBoxesScript off, animation Idle", screens[3].Line("Fighter0(Clone)"));
 
         Assert.Null(Game.Run("InstructionBox_BlackMagician_Counter2=1", "UFE.StartPlayerVersusCpu")[1].Line("instructionBox_BlackMagician"));
+
+        // A screen prefab that holds the box open: the stand is made hidden and shows when the box closes.
+        ((DefaultCharacterSelectionScreen)UFE.config.gameGUI.characterSelectionScreen).instructionBox_BlackMagician.SetActive(true);
+        UFE.StartPlayerVersusCpu();
+        EngineHost.Step();
+        Assert.Null(EngineHost.Render().Line("PlayerStand(Clone)"));
+        Screen.HideInstructionBox_BlackMagician();
+        EngineHost.Step();
+        Assert.Equal("PlayerStand(Clone): renderer off, at (-36, -32.5, 22) rot (20.2, 0, 355.5)", EngineHost.Render().Line("PlayerStand(Clone)"));
     }
 
     [Theory]
