@@ -119,8 +119,8 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
 
         // Both objects are created in OnShow and DisplayCharacterInfo. They are destroyed here so
         // they do not outlive the screen.
-        Destroy(playerToDisplay.gameObject);
-        Destroy(playerStandClone.gameObject);
+        Destroy(playerToDisplay);
+        Destroy(playerStandClone);
         if (pause != null)
             Destroy(pause.gameObject); // The coin store opened over this screen goes with it.
     }
