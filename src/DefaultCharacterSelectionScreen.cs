@@ -1443,22 +1443,21 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
 		float horizontalAxisValue = controller.GetAxisRaw(controller.horizontalAxis);
 		float verticalAxisValue = controller.GetAxisRaw(controller.verticalAxis);
 
-		// Despite its name, this flag is true once this player has already picked a character. The
-		// cursor therefore moves only before a pick.
-		bool noCharacterSelected = true;
+		// The cursor moves only before this player has picked a character.
+		bool characterSelected = true;
 		int currHoverIndex = -1;
 		if (player == 1)
 		{
 			currHoverIndex = p1HoverIndex;
-			noCharacterSelected = UFE.config.player1Character != null;
+			characterSelected = UFE.config.player1Character != null;
 		}
 		else if (player == 2)
 		{
 			currHoverIndex = p2HoverIndex;
-			noCharacterSelected = UFE.config.player2Character != null;
+			characterSelected = UFE.config.player2Character != null;
 		}
 
-		if (!noCharacterSelected
+		if (!characterSelected
 			&& currHoverIndex >= 0)
 		{
 			Vector3 direction = Vector3.zero;
@@ -1513,21 +1512,20 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
 		bool horizontalAxisDown, bool verticalAxisDown,
 		bool confirmButtonDown, bool cancelButtonDown, AudioClip sound)
 	{
-		// As above, true here means this player has already picked, so input is ignored after a
-		// pick.
-		bool noCharacterSelected = true;
+		// As above, input is ignored after a pick.
+		bool characterSelected = true;
 		int currHoverIndex = -1;
 		if (player == 1)
 		{
 			currHoverIndex = p1HoverIndex;
-			noCharacterSelected = UFE.config.player1Character != null;
+			characterSelected = UFE.config.player1Character != null;
 		}
 		else if (player == 2)
 		{
 			currHoverIndex = p2HoverIndex;
-			noCharacterSelected = UFE.config.player2Character != null;
+			characterSelected = UFE.config.player2Character != null;
 		}
-		if (!noCharacterSelected
+		if (!characterSelected
 			&& currHoverIndex >= 0)
 		{
 			Vector3 direction = Vector3.zero;
