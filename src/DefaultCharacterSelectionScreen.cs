@@ -701,7 +701,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
         playerToDisplay.transform.rotation = Quaternion.Euler(0, 90, 0);    // for Black Magician...
         playerToDisplay.GetComponent<HitBoxesScript>().enabled = false;
 
-        if (charInfo.animationType == AnimationType.Generic)
+        if (charInfo.animationType == AnimationType.Legacy)
         {
             Animation anim = playerToDisplay.GetComponent<Animation>();
             if (anim == null)
@@ -769,7 +769,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
         playerToDisplay.transform.rotation = Quaternion.Euler(0, 90, 0);
         playerToDisplay.GetComponent<HitBoxesScript>().enabled = false;
 
-        if (charInfo.animationType == AnimationType.Generic)
+        if (charInfo.animationType == AnimationType.Legacy)
         {
             Animation anim = playerToDisplay.GetComponent<Animation>();
             if (anim == null)
@@ -1116,10 +1116,10 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
                             // displayed, not fought with.
                             playerToDisplay.GetComponent<HitBoxesScript>().enabled = false;
 
-                            // Generic rigs use a legacy Animation component looping the idle clip
-                            // under the name "Idle". Other rigs get an Animator whose override
+                            // Legacy fighters use an Animation component looping the idle clip
+                            // under the name "Idle". Others get an Animator whose override
                             // controller maps the idle clip onto State2.
-                            if (charInfo.animationType == AnimationType.Generic)
+                            if (charInfo.animationType == AnimationType.Legacy)
                             {
                                 Animation anim = playerToDisplay.GetComponent<Animation>();
                                 if (anim == null)
@@ -1163,7 +1163,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
                             playerToDisplay.transform.rotation = Quaternion.Euler(0, 90, 0);
                             playerToDisplay.GetComponent<HitBoxesScript>().enabled = false;
 
-                            if (charInfo.animationType == AnimationType.Generic)
+                            if (charInfo.animationType == AnimationType.Legacy)
                             {
                                 Animation anim = playerToDisplay.GetComponent<Animation>();
                                 if (anim == null)

@@ -11,8 +11,8 @@ public enum GameMode { VersusMode, StoryMode, TrainingRoom }
 
 public enum BlockType { HoldBack, AutoBlock }
 
-/// <summary>Legacy fighters play on an Animation component; character selection names them Generic.</summary>
-public enum AnimationType { Legacy, Mecanim, Generic = Legacy }
+/// <summary>Legacy fighters play on an Animation component.</summary>
+public enum AnimationType { Legacy, Mecanim }
 
 public class UFE : MonoBehaviour
 {
