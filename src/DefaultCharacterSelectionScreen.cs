@@ -210,7 +210,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
             // open. The mesh renderer stays off until a fighter is displayed.
             if (UFE.gameMode == GameMode.TrainingRoom)
             {
-                playerStandClone = (GameObject)Instantiate(playerStand);
+                playerStandClone = Instantiate(playerStand);
                 playerStandClone.transform.parent = GameObject.Find("Managers").transform;
                 playerStandClone.transform.position = new Vector3(-36f, -32.5f, 22.0f);
                 playerStandClone.transform.rotation = Quaternion.Euler(20.2f, 0f, -4.5f);
@@ -219,7 +219,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
 
             if (UFE.gameMode == GameMode.VersusMode)
             {
-                playerStandClone = (GameObject)Instantiate(playerStand);
+                playerStandClone = Instantiate(playerStand);
                 playerStandClone.transform.parent = GameObject.Find("Managers").transform;
                 playerStandClone.transform.position = new Vector3(-36f, -32.5f, 22.0f);
                 playerStandClone.transform.rotation = Quaternion.Euler(20.2f, 0f, -4.5f);
@@ -695,7 +695,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
         }
         AnimationClip animationClip = charInfo.moves[0].basicMoves.idle.clip1;
 
-        playerToDisplay = (GameObject)Instantiate(charInfo.characterPrefab);
+        playerToDisplay = Instantiate(charInfo.characterPrefab);
         playerToDisplay.transform.position = new Vector3(-4.7f, -5.5f, -34.0f);
 
         playerToDisplay.transform.rotation = Quaternion.Euler(0, 90, 0);    // for Black Magician...
@@ -749,7 +749,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
         // The new stand's renderer starts off, as in Awake.
         if (playerStand != null)
         {
-            playerStandClone = (GameObject)Instantiate(playerStand);
+            playerStandClone = Instantiate(playerStand);
             playerStandClone.GetComponent<MeshRenderer>().enabled = false;
         }
 
@@ -764,7 +764,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
         }
         AnimationClip animationClip = charInfo.moves[0].basicMoves.idle.clip1;
 
-        playerToDisplay = (GameObject)Instantiate(charInfo.characterPrefab);
+        playerToDisplay = Instantiate(charInfo.characterPrefab);
         playerToDisplay.transform.position = new Vector3(-4.9f, -5.5f, -34.5f);
         playerToDisplay.transform.rotation = Quaternion.Euler(0, 90, 0);
         playerToDisplay.GetComponent<HitBoxesScript>().enabled = false;
@@ -887,7 +887,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
     public virtual void StartVersusMode()          // this is done so that we can  over-write the gameMode later on if required
     {
         // The boss portrait is reset to the unknown sprite before versus play starts.
-        currentBossImage.GetComponent<Image>().sprite = unknownSprite;
+        currentBossImage.sprite = unknownSprite;
         UFE.StartPlayerVersusCpu();
     }
 
@@ -908,14 +908,14 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
         // The chosen footer button is drawn at 55×55 with the enabled sprite, and every other
         // button at 45×45 with the disabled sprite.
         footerButtons[buttonNo].GetComponent<RectTransform>().sizeDelta = new Vector2(55f, 55f);
-        footerButtons[buttonNo].GetComponent<Image>().sprite = footerEnabledButtonImage;
+        footerButtons[buttonNo].sprite = footerEnabledButtonImage;
 
         for (int i = 0; i < footerButtons.Length; i++)
         {
             if (i != buttonNo)
             {
                 footerButtons[i].GetComponent<RectTransform>().sizeDelta = new Vector2(45f, 45f);
-                footerButtons[i].GetComponent<Image>().sprite = footerDisabledButtonImage;
+                footerButtons[i].sprite = footerDisabledButtonImage;
             }
         }
 
@@ -1105,7 +1105,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
                             }
                             AnimationClip animationClip = charInfo.moves[0].basicMoves.idle.clip1;
 
-                            playerToDisplay = (GameObject)Instantiate(charInfo.characterPrefab);
+                            playerToDisplay = Instantiate(charInfo.characterPrefab);
 
                             // Needs a scene object named "Managers". The preview is parented there
                             // and placed at the same spot used by the intro box.
@@ -1156,7 +1156,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
                             }
                             AnimationClip animationClip = charInfo.moves[0].basicMoves.idle.clip1;
 
-                            playerToDisplay = (GameObject)Instantiate(charInfo.characterPrefab);
+                            playerToDisplay = Instantiate(charInfo.characterPrefab);
 
                             playerToDisplay.transform.parent = GameObject.Find("Managers").transform;
                             playerToDisplay.transform.position = new Vector3(-4.7f, -5.5f, -34.0f);

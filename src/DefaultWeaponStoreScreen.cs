@@ -88,7 +88,7 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
         // As same as the Intro Screen, this animation below is for the stand circle
         if (playerStand != null)
         {
-            playerStandClone = GameObject.Instantiate(playerStand) as GameObject;
+            playerStandClone = GameObject.Instantiate(playerStand);
             playerStandClone.transform.position = new Vector3(-31, -33.5f, 20);
             playerStandClone.transform.rotation = Quaternion.Euler(20.2f, 0, -4.5f);
             // Only the renderer is turned off. The stand object stays active, so it can still be
