@@ -47,8 +47,6 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
     private GameObject playerToDisplay;
     public GameObject scrollPanel;
 
-    private int currentWeaponIndex = 0;
-
     public GameObject gesture_Hand;
     public GameObject gesutre_Text_Object;
 
@@ -416,8 +414,6 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
     /// </summary>
     public void Update_Weapon_By_Coins()
     {
-        // This local shadows the field of the same name and takes its value from the global
-        // selection.
         int currentWeaponIndex = GLOBALS.currSelectedWeaponIndex;
         switch (currentWeaponIndex)
         {
@@ -771,7 +767,6 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
 
     public void Next_Weapon()
     {
-        int weaponIndex = (int)scrollPanel.transform.localPosition.x;
         scrollPanel.GetComponent<ScrollPanelManager>().MoveBy(1);
     }
 
