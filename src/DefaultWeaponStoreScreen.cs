@@ -169,7 +169,7 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
 
         // The idle clip of the first move set is borrowed, so the displayed fighter loops a calm
         // pose.
-        AnimationClip dummyClip = characterInfo.moves[0].basicMoves.idle.clip1;
+        AnimationClip animationClip = characterInfo.moves[0].basicMoves.idle.clip1;
 
         playerToDisplay = Instantiate(characterInfo.characterPrefab);
         playerToDisplay.transform.position = new Vector3(-4.7f, -6.6f, -32.0f);
@@ -190,7 +190,7 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
 
             // The clip is registered under the name "Idle" so that it can be played by name on the
             // next lines.
-            animation.AddClip(dummyClip, "Idle");
+            animation.AddClip(animationClip, "Idle");
             animation.wrapMode = WrapMode.Loop;
             animation.Play("Idle");
         }
@@ -207,7 +207,7 @@ public class DefaultWeaponStoreScreen : WeaponStoreScreen
             // The controller loaded from Resources must contain a state named "State2". The
             // override swaps that state's clip for the idle clip, and Play then starts that state.
             overrideController.runtimeAnimatorController = Resources.Load("controller1") as RuntimeAnimatorController;
-            overrideController["State2"] = dummyClip;
+            overrideController["State2"] = animationClip;
             animator.avatar = characterInfo.avatar;
             animator.applyRootMotion = characterInfo.applyRootMotion;
             animator.runtimeAnimatorController = overrideController;
