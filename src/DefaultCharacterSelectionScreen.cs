@@ -464,7 +464,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
             nameOfCurrentBoss.text = "KAPPO";
         }
 
-        if ((PlayerPrefs.GetInt("currentBattle2") + 1) > 20 && (PlayerPrefs.GetInt("currentBattle2") + 1) <= 40)
+        if ((PlayerPrefs.GetInt("currentBattle2") + 1) > 20 && (PlayerPrefs.GetInt("currentBattle2") + 1) <= GLOBALS.totalFights)
         {
             bossSmallImage[1].transform.GetChild(0).GetComponent<Image>().sprite = bossSpritesSmall[1];
             currentBossImage.sprite = Terro_Image;
@@ -955,7 +955,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
 
                 // Both sides compare the fight number, currentBattle2 + 1, so this tab is active
                 // for fights 21 to 40.
-                if ((PlayerPrefs.GetInt("currentBattle2") + 1) > 20 && (PlayerPrefs.GetInt("currentBattle2") + 1) <= 40)
+                if ((PlayerPrefs.GetInt("currentBattle2") + 1) > 20 && (PlayerPrefs.GetInt("currentBattle2") + 1) <= GLOBALS.totalFights)
                 {
                     kappo_Levels_Slot_New.SetActive(false);
                     terro_Levels_Slot_New.SetActive(true);
@@ -1213,7 +1213,7 @@ public class DefaultCharacterSelectionScreen : CharacterSelectionScreen
         if (UFE.gameMode == GameMode.StoryMode)
 		{           
             // The rating popup is centred in story mode and shifted to x = 300 in versus mode.
-            rateUsPopUp.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+            rateUsPopUp.gameObject.transform.localPosition = Vector3.zero;
             playerLevel_Player1_Text.gameObject.SetActive(true);
             playerLevel_Player2_Text.gameObject.SetActive(true);
 

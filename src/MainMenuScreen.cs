@@ -20,7 +20,7 @@ public class MainMenuScreen : UFEScreen {
 		// Resets the main camera on every show: 45 units back on Z, tilted 6.95 degrees about X,
 		// with a 60 degree field of view.
 		Camera.main.transform.position = new Vector3(0,0,-45.0f);
-		Camera.main.transform.rotation = Quaternion.AngleAxis(6.95f, new Vector3(1.0f, 0.0f, 0.0f));
+		Camera.main.transform.rotation = Quaternion.AngleAxis(6.95f, Vector3.right);
 		Camera.main.fieldOfView = 60.0f;
 		
 	}
